@@ -25,6 +25,12 @@ public class Game : Engine {
     public GameState State { get { return GameData.State; } set { GameData.State = value; } }
     public float Timeout { get { return ActiveLevel.Timeout; } }
 
+    public void Awake() {
+        Profile.Initialize();
+        SetPerformance(Profile.PhysXQuality);
+        SetBrightness(Profile.Brightness);
+    }
+
     public void Start() {
         try {
             Time.timeScale = 1;
@@ -143,7 +149,7 @@ public class Game : Engine {
 					AudioPlayer.PlayEffect(AudioEffect.Crystal);
 					break;
 				default:
-					AudioPlayer.PlayEffect(explosionForce > 0 ? AudioEffect.Explosion : AudioEffect.Bubble);
+					AudioPlayer.PlayEffect(explosionForce > 0 ? AudioEffect.BubbleBoom : AudioEffect.BubblePop);
 					break;
 			}
 		}

@@ -84,8 +84,8 @@ namespace Assets.Scripts.MonoBehaviour
 
         void ChangeBrightness()
         {
-            // Wraps to Brightness0 after Brightness4.
-            Profile.Brightness = Profile.Brightness + 1 > Brightness.Brightness4 ? Brightness.Brightness0 : Profile.Brightness + 1;
+            // Wraps to Brightness0 after Brightness100.
+            Profile.Brightness = Profile.Brightness + 1 > Brightness.Brightness100 ? Brightness.Brightness0 : Profile.Brightness + 1;
             Profile.Save();
 
             SetBrightness(Profile.Brightness);

@@ -95,6 +95,8 @@ public static class Commands
             Describe(panel.transform, output, "  ");
         }
 
+        foreach (var label in Engine.InterfaceManager.ActionScoreAnchor.GetComponentsInChildren<UILabel>())
+            output.WriteLine("pop-up: {0}", Text(label));
         foreach (var bubble in Game.Pool)
             output.WriteLine("bubble {0} {1} at ({2:F2}, {3:F2})", bubble.Type, bubble.Ability, bubble.transform.position.x, bubble.transform.position.y);
     }

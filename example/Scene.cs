@@ -52,7 +52,7 @@ public static class Scene
         interfaceManager.ScoreButton = Button(game.transform, "ScoreButton", "%pause%");
         interfaceManager.ScoreLabel = Label(game.transform, "ScoreLabel", "0");
         interfaceManager.TargetLabel = Label(game.transform, "TargetLabel", string.Empty);
-        interfaceManager.ActionScoreAnchor = Create("ActionScoreAnchor", game.transform, 0, 0).transform;
+        interfaceManager.ActionScoreAnchor = Create("ActionScoreAnchor", ui, 0, 0).transform;
         interfaceManager.ContinueButton = Button(pause.transform, "ContinueButton", "%continue%");
         interfaceManager.RestartButton = Button(pause.transform, "RestartButton", "%retry%");
         interfaceManager.AbortButton = Button(pause.transform, "AbortButton", "%abort%");

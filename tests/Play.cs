@@ -124,4 +124,12 @@ static class Play
     {
         return Enumerable.Range(0, count).Select(i => Place(type, BubbleAbility.None, x + i, y)).ToArray();
     }
+
+    /// <summary>
+    /// Plain bubbles of one fruit, off the board.
+    /// </summary>
+    public static Bubble[] Group(BubbleType type, int count)
+    {
+        return Enumerable.Range(0, count).Select(i => PrefabsHelper.InstantiateBubble(type, BubbleAbility.None).GetComponent<Bubble>()).ToArray();
+    }
 }

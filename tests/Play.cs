@@ -71,13 +71,21 @@ static class Play
     /// </summary>
     public static string Do(params string[] commands)
     {
+        return Capture(() =>
+        {
+            foreach (var command in commands)
+                Commands.Execute(command, Console.Out);
+        });
+    }
+
+    public static string Capture(Action action)
+    {
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);
         try
         {
-            foreach (var command in commands)
-                Commands.Execute(command, output);
+            action();
         }
         finally
         {

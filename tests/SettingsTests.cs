@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.Enums;
@@ -92,22 +90,9 @@ public class SettingsTests
         {
             var bubbles = Play.Group(BubbleType.Apple, 2).ToList();
             bubbles[0].Ability = kind;
-            sounds.Add(Capture(() => Engine.Game.DestroyBubbles(bubbles, true, kind == BubbleAbility.None ? 20 : 0)));
+            sounds.Add(Play.Capture(() => Engine.Game.DestroyBubbles(bubbles, true, kind == BubbleAbility.None ? 20 : 0)).Split(' ')[1]);
         }
-        sounds.Add(Capture(() => Engine.Game.DestroyBubbles(Play.Group(BubbleType.Apple, 2).ToList(), true, 0)));
+        sounds.Add(Play.Capture(() => Engine.Game.DestroyBubbles(Play.Group(BubbleType.Apple, 2).ToList(), true, 0)).Split(' ')[1]);
         Assert.Equal(new[] { "Bomb", "Skull", "Gift", "Crystal", "BubbleBoom", "BubblePop" }, sounds);
-    }
-
-    /// <summary>
-    /// The effect named in the line that the burst writes.
-    /// </summary>
-    static string Capture(Action burst)
-    {
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        burst();
-        Console.SetOut(console);
-        return output.ToString().Split(' ')[1];
     }
 }

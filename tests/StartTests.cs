@@ -125,7 +125,7 @@ public class StartTests
     [Fact]
     public void LocalizedTextReplacesKnownKeysOnly()
     {
-        var label = new GameObject().AddComponent<UILabel>();
+        var label = new GameObject("Label").AddComponent<UILabel>();
         label.SetLocalizedText("%effects%\r\n50% %nokey% %go%");
         Assert.Equal("Effects\r\n50% %nokey% Go!", label.text);
         label.SetLocalizedText(label.text);

@@ -11,10 +11,6 @@ namespace UnityEngine
         readonly Transform _transform;
         bool _active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -198,6 +198,7 @@ public class RoundTests
         Assert.Equal(GameState.Paused, Engine.Game.State);
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("PausePanel", Play.Shown());
+        Assert.Equal(Vector3.zero, Engine.PanelManager.PausePanel.transform.localPosition);
 
         Play.Do("press ContinueButton", "wait 0.1");
         Assert.Equal(new[] { "GamePanel" }, Play.Shown());

@@ -43,6 +43,7 @@ public class StartTests
         Play.Do("press PlayButton", "wait 1");
         Assert.Equal(new[] { "LevelPanel" }, Play.Shown());
         Assert.Equal(0.9f, Engine.PanelManager.Darkness.GetComponent<UIWidget>().color.a, 3);
+        Assert.Equal(new Vector3(-240 - 1024, 0), Play.Find<TweenPanel>("LeftMonsters").transform.localPosition);
 
         Play.Do("press LevelButtonBack", "press SettingsButton", "wait 1");
         var shown = Play.Shown();

@@ -10,6 +10,7 @@ public static class Program
     {
         PlayerPrefs.FileName = "PlayerPrefs.json";
         Scene.Load();
+        Player.Step();
         Console.WriteLine("Commands: wait SECONDS, press BUTTON, tap X Y, key NAME, pause, resume, show, quit");
 
         string line;

@@ -57,6 +57,7 @@ public static class Scene
         interfaceManager.RestartButton = Button(pause.transform, "RestartButton", "%retry%");
         interfaceManager.AbortButton = Button(pause.transform, "AbortButton", "%abort%");
         interfaceManager.ShowScoresButton = Button(pause.transform, "ShowScoresButton", "%scores%");
+        ButtonObject(pause.transform, "PauseSettingsButton", "%settings%").AddComponent<PanelNavigationButton>().IngamePanel = IngamePanel.Settings;
         Label(score.transform, "ScoreCaption", "%score%");
         interfaceManager.ScoreText = Label(score.transform, "ScoreText", string.Empty);
         Label(score.transform, "BestCaption", "%best%");

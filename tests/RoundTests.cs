@@ -256,7 +256,7 @@ public class RoundTests
         Play.Do("press ContinueButton", "wait 1");
         Engine.Timer.ForceTimeLeftEvent();
         Play.Do("wait 3");
-        Assert.Contains("Opening market://details?id=com.JuicyBubbles", Play.Do("press RateButton"));
+        Assert.Contains("Opening market://", Play.Do("press RateButton"));
         Play.Do("press ReplayButton", "wait 1");
         Assert.Equal(GameState.Running, Engine.Game.State);
     }

@@ -61,8 +61,7 @@ public class SettingsTests
         Play.Do("key Escape", "press PlayButton", "wait 1");
         Assert.False(Play.Find<UIButton>("EasyLevelButton").isEnabled);
 
-        Play.Do("press NarrowLevelButton", "wait 1", "press ScoreButton", "wait 1");
-        Engine.InterfaceManager.ShowSettings();
+        Play.Do("press NarrowLevelButton", "wait 1", "press ScoreButton", "wait 1", "press PauseSettingsButton");
         Assert.Contains("ResetButton is disabled", Play.Do("wait 1", "press ResetButton"));
         Play.Do("key Escape", "wait 1");
         Assert.Contains("PausePanel", Play.Shown());

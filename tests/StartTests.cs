@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Assets.Scripts;
@@ -32,6 +34,15 @@ public class StartTests
         Assert.Contains("Music: ", output);
         Assert.Contains("StartPanel", Play.Shown());
         Assert.DoesNotContain("SplashPanel", Play.Shown());
+    }
+
+    [Fact]
+    public void TheStartRunsAFrameBeforeItReadsTheFirstCommand()
+    {
+        Console.SetIn(new StringReader("show\nquit\n"));
+        var output = Play.Capture(Program.Main);
+        Assert.Contains("label SplashText: Loading...", output);
+        Assert.DoesNotContain("StartPanel", output);
     }
 
     [Fact]

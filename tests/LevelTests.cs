@@ -102,10 +102,14 @@ public class LevelTests
     [Fact]
     public void BubblesFloatInWaterAndJuice()
     {
-        Play.Round(LevelId.Juice);
-        Assert.True(Game.Pool.Min(i => i.transform.position.y) > 1);
-        Play.Round(LevelId.Easy);
-        Assert.True(Game.Pool.Min(i => i.transform.position.y) < 0.5f);
+        foreach (var level in new[] { LevelId.Juice, LevelId.Easy })
+        {
+            Play.Round(level);
+            Play.ClearBoard();
+            var apple = Play.Place(BubbleType.Apple, BubbleAbility.None, 4, 0.5f);
+            Play.Do("wait 0.5");
+            Assert.Equal(level == LevelId.Juice, apple.transform.position.y > 1);
+        }
     }
 
     [Fact]

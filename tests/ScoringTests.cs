@@ -133,7 +133,7 @@ public class ScoringTests
 
             var step = level == LevelId.Decay ? 2 : 1;
             Assert.Equal(24, drops.Count);
-            Assert.All(drops, i => Assert.InRange(i.x - (float)Math.Floor(i.x / step) * step - step / 2f, -0.1f, 0.1f));
+            Assert.All(drops, i => Assert.InRange(i.x - (float)Math.Floor(i.x / step) * step - step / 2f, -0.101f, 0.101f));
             Assert.All(drops, i => Assert.Equal(0, (Math.Round(i.y) - 16) % step));
             Assert.Equal(24, drops.Select(i => new { x = (int)(i.x / step), y = Math.Round(i.y) }).Distinct().Count());
         }

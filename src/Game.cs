@@ -70,6 +70,7 @@ public class Game : Engine {
 
     public void StartGame(LevelId id) {
         ActivateLevel(id, false);
+        _bubbleDropPositions.Clear();
         GameData = new GameData { State = GameState.Running, StartTime = Time.time, ShowTarget = Profile.Progress >= ActiveLevel.Progress };
 
         Timer.Reset();
@@ -311,7 +312,7 @@ public class Game : Engine {
     }
 
     public void CreateBubble() {
-        if (Engine.Game.State != GameState.Running)
+        if (Engine.Game.State != GameState.Running || GameData.BubblesCreated >= ActiveLevel.BubblesInGame)
             return;
 
         var bubbleIndex = DefineBubbleIndex();
@@ -439,7 +440,7 @@ public class Game : Engine {
 
 	    DestroyBubbles(burstPool, true, actionScoreData.Explosion);
 
-        if (ActiveLevel.Id == LevelId.Decay || ActiveLevel.Id == LevelId.Wave)
+        if (State == GameState.Running && (ActiveLevel.Id == LevelId.Decay || ActiveLevel.Id == LevelId.Wave))
             DecayBubbles(burstPool);
     }
 
@@ -520,7 +521,7 @@ public class Game : Engine {
                 break;
             case LevelId.Sapper:
                 if (burstPool[0].Ability == BubbleAbility.Skull)
-                    Finder.FindObjectOfType<Timer>().ForceTimeLeftEvent();
+                    TaskScheduler.CreateTask(Finder.FindObjectOfType<Timer>().ForceTimeLeftEvent, 0);
                 break;
         }
 

@@ -62,7 +62,7 @@ public class Timer : Engine
             TweenRepeat.B = () => TweenColor.Begin(TimerSprite.gameObject, TweenRepeat.Delay, Color.red);
             TweenRepeat.StartTweenRepeat();
         }
-	    else
+	    else if (timeLeft >= Game.Timeout/4)
 	    {
 		    TimerSprite.color = color;
 		}

@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Scripts;
 using Assets.Scripts.Enums;
 using Assets.Scripts.Helpers;
 using UnityEngine;
@@ -25,6 +26,12 @@ public class LevelTests
             bubble.Size = 1.4f;
         Play.Tap(group[0].transform.position);
         Assert.Contains(Game.Pool, i => i.Size == 1.15f);
+
+        Play.ClearBoard();
+        foreach (var bubble in Frozen(Play.Row(BubbleType.Lemon, 2, 1, 1)))
+            bubble.Size = 1.4f;
+        Play.Tap(new Vector3(1, 1));
+        Assert.Empty(Game.Pool);
     }
 
     [Fact]
@@ -95,8 +102,11 @@ public class LevelTests
         Play.Round(LevelId.Sapper);
         Play.ClearBoard();
         Frozen(Play.Place(BubbleType.Apple, BubbleAbility.None, 7, 0.5f));
+        Engine.Game.GameData.Score = 50;
         Play.Tap(Frozen(Play.Place(BubbleType.Shit, BubbleAbility.Skull, 2, 0.5f))[0].transform.position);
+        Play.Do("wait 0.02");
         Assert.Equal(GameState.Ready, Engine.Game.State);
+        Assert.Equal(30, Profile.Highscores[LevelId.Sapper]);
     }
 
     [Fact]

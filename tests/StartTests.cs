@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -84,6 +85,8 @@ public class StartTests
         Profile.Progress = 4;
         Profile.VolumeMusic = Volume.Volume0;
         Profile.Highscores.Add(LevelId.Easy, 120);
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Profile.Save();
         var saved = Profile.ToString();
         Assert.StartsWith("4;Medium;Brightness50;Volume50;Volume0;", saved);
@@ -91,7 +94,9 @@ public class StartTests
 
         Play.Forget();
         Profile.Highscores.Add(LevelId.Hard, 7);
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
         Play.Start();
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal(saved, Profile.ToString().Replace(";Hard:7", string.Empty));
         Assert.Equal(7, Profile.Highscores[LevelId.Hard]);
     }

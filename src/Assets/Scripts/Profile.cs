@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Assets.Scripts.Enums;
 using Assets.Scripts.Helpers;
 using UnityEngine;
@@ -50,7 +51,7 @@ namespace Assets.Scripts
         /// </summary>
         public static string ToString()
         {
-            var result = string.Format("{0};{1};{2};{3};{4};{5}", Progress, PhysXQuality, Brightness, VolumeEffects, VolumeMusic, ShowAdTime);
+            var result = string.Format(CultureInfo.InvariantCulture, "{0};{1};{2};{3};{4};{5}", Progress, PhysXQuality, Brightness, VolumeEffects, VolumeMusic, ShowAdTime);
             foreach (var keyValuePair in Highscores)
                 result += string.Format(";{0}:{1}", keyValuePair.Key, keyValuePair.Value);
             return result;
@@ -68,8 +69,9 @@ namespace Assets.Scripts
             Brightness = (Brightness) Enum.Parse(typeof (Brightness), parameters[2]);
             VolumeEffects = (Volume) Enum.Parse(typeof (Volume), parameters[3]);
             VolumeMusic = (Volume) Enum.Parse(typeof (Volume), parameters[4]);
-            // The date uses the current culture both when written and when parsed.
-            ShowAdTime = DateTime.Parse(parameters[5]);
+            // The date is written in the invariant culture; older profiles wrote it in the current one.
+            DateTime showAdTime;
+            ShowAdTime = DateTime.TryParse(parameters[5], CultureInfo.InvariantCulture, DateTimeStyles.None, out showAdTime) ? showAdTime : DateTime.Parse(parameters[5]);
 
             // Read Highscores
             for (var i = 6; i < parameters.Length; i++)

@@ -289,9 +289,9 @@ public class Game : Engine {
             _bubbleDropPositions = new List<Vector2>();
             // Decay and Wave use larger bubbles of size 1.4, so they use every other column and
             // row with a one-unit offset. That gives 4x16 slots instead of 8x32.
-            var dublePool = ActiveLevel.Id == LevelId.Decay || ActiveLevel.Id == LevelId.Wave;
-            var value = dublePool ? 2 : 1;
-            var delta = dublePool ? 1f : .5f;
+            var doublePool = ActiveLevel.Id == LevelId.Decay || ActiveLevel.Id == LevelId.Wave;
+            var value = doublePool ? 2 : 1;
+            var delta = doublePool ? 1f : .5f;
             for (var l = 0; l < 8; l += value)
                 for (var k = 0; k < 32; k += value)
                     _bubbleDropPositions.Add(new Vector2(l + delta, k + 16) + new Vector2(_random.Next(-100, 100) / 1000f, 0));
@@ -325,7 +325,7 @@ public class Game : Engine {
             if (GameData.BubblesCreated + 1 == ActiveLevel.BubblesInGame) {
                 bubbleType = BubbleType.Gift;
                 bubbleAbility = BubbleAbility.Gift;
-            } else if (GameData.BubblesCreated + 2 == ActiveLevel.BubblesInGame && global::InterfaceManager.Retries >= 3 && GameData.Score < ActiveLevel.TargetScore1 / 2) {
+            } else if (GameData.BubblesCreated + 2 == ActiveLevel.BubblesInGame && InterfaceManager.Retries >= 3 && GameData.Score < ActiveLevel.TargetScore1 / 2) {
                 bubbleType = BubbleType.Help;
                 bubbleAbility = BubbleAbility.Help;
             }
@@ -375,7 +375,7 @@ public class Game : Engine {
                 new Vector2(bubble.transform.position.x - 0.5f, bubble.transform.position.y - 0.25f),
 				new Vector2(bubble.transform.position.x + 0.5f, bubble.transform.position.y - 0.25f)
 			};
-			foreach (var vector2 in points) {
+			foreach (var point in points) {
 				if (_random.Next(0, 100) < 75) {
 					var size = bubble.Size - 0.25f;
 					var type = _random.Next(0, 100) < 70 ? bubble.Type : ActiveLevel.Bubbles[_random.Next(0, ActiveLevel.Bubbles.Length)];
@@ -387,7 +387,7 @@ public class Game : Engine {
 					var instantiateBubble = type == BubbleType.Shit ? PrefabsHelper.InstantiateBubble(BubbleType.Shit, bubble.Ability) : PrefabsHelper.InstantiateBubble(type, RandomCrystal(BubbleAbility.None));
 					var cloneBubble = instantiateBubble.GetComponent<Bubble>();
 					cloneBubble.Size = size;
-					cloneBubble.transform.position = vector2;
+					cloneBubble.transform.position = point;
 					cloneBubble.transform.parent = BubblesTransform;
 					Pool.Add(cloneBubble);
 				}
@@ -452,8 +452,7 @@ public class Game : Engine {
     }
 
     private static List<Bubble> GetBurstPool(Bubble bubble) {
-        var list = new List<Bubble> { bubble };
-        var burstPool = list;
+        var burstPool = new List<Bubble> { bubble };
         // The tapped bubble leaves Pool here, before it is destroyed, so the flood fill cannot
         // match it again.
         Pool.Remove(bubble);
@@ -469,13 +468,13 @@ public class Game : Engine {
         // The loop stops once the last added bubble has been scanned.
         while (true) {
             var collection = new List<Bubble>();
-            for (var index2 = 0; index2 < Pool.Count; index2++) {
+            for (var j = 0; j < Pool.Count; j++) {
                 var b = burstPool[index];
-                var bubble2 = Pool[index2];
+                var other = Pool[j];
                 // Two bubbles touch when their centres are closer than the mean of their sizes
                 // plus 0.25. For two size-1 bubbles that is under 1.25.
-                if (b.Type == bubble2.Type && Vector2.Distance(b.transform.position, bubble2.transform.position) < (bubble2.Size + b.Size) / 2f + .25f)
-                    collection.Add(bubble2);
+                if (b.Type == other.Type && Vector2.Distance(b.transform.position, other.transform.position) < (other.Size + b.Size) / 2f + .25f)
+                    collection.Add(other);
             }
 
             if (collection.Any())
@@ -611,13 +610,13 @@ public class Game : Engine {
 					return bonus > 0 ? new ActionScoreData {Text = string.Format("[ffffff]+{0}{1}%seconds%[-]", bonus, Environment.NewLine) } : new ActionScoreData();
 				}
 
-                var text2 = string.Format("[ffffff]{0}[-]", burstPool.Count);
+                var groupText = string.Format("[ffffff]{0}[-]", burstPool.Count);
 				if (bonus > 0)
-                    text2 += string.Format("[00ff00]+{0}[-]", bonus);
+                    groupText += string.Format("[00ff00]+{0}[-]", bonus);
 
 			    return new ActionScoreData {
 			        Score = multiplied,
-			        Text = text2
+			        Text = groupText
 			    };
         }
 	}

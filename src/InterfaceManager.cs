@@ -206,7 +206,7 @@ public class InterfaceManager : Engine
 	{
 		// Both cameras must exist exactly once under these names, or Single throws.
 		var camera = Finder.FindObjectsOfType<Camera>().Single(i => i.name == "MainCamera");
-		var camera2 = Finder.FindObjectsOfType<Camera>().Single(i => i.name == "Camera");
+		var uiCamera = Finder.FindObjectsOfType<Camera>().Single(i => i.name == "Camera");
 
 		var screenPoint = camera.WorldToViewportPoint(bubblePosition);
 
@@ -216,7 +216,7 @@ public class InterfaceManager : Engine
 		screenPoint.y = Mathf.Max(0.1f, screenPoint.y);
 		screenPoint.y = Mathf.Min(0.9f, screenPoint.y);
 
-		var worldPoint = camera2.ViewportToWorldPoint(screenPoint);
+		var worldPoint = uiCamera.ViewportToWorldPoint(screenPoint);
 
 		var actionScore = PrefabsHelper.InstantiateActionScore();
 		actionScore.transform.parent = ActionScoreAnchor;
@@ -235,10 +235,10 @@ public class InterfaceManager : Engine
 	public void CreateWave(Vector3 bubblePosition, float delay)
 	{
 		var camera = Finder.FindObjectsOfType<Camera>().Single(i => i.name == "MainCamera");
-		var camera2 = Finder.FindObjectsOfType<Camera>().Single(i => i.name == "Camera");
+		var uiCamera = Finder.FindObjectsOfType<Camera>().Single(i => i.name == "Camera");
 
 		var screenPoint = camera.WorldToViewportPoint(bubblePosition);
-		var worldPoint = camera2.ViewportToWorldPoint(screenPoint);
+		var worldPoint = uiCamera.ViewportToWorldPoint(screenPoint);
 
 		var wave = PrefabsHelper.InstantiateWave();
 		wave.transform.parent = ActionScoreAnchor;
@@ -392,23 +392,23 @@ public class InterfaceManager : Engine
 		for (var i = 0; i < targets.Length; i++)
 		{
 			// The parent must contain exactly one sprite named Star1, Star2 and Star3 each.
-			var span = parent.GetComponentsInChildren<UISprite>().Single(j => j.name == "Star" + (i + 1));
+			var star = parent.GetComponentsInChildren<UISprite>().Single(j => j.name == "Star" + (i + 1));
 
 			// Stars come from the stored highscore, not the score just played. The last star
 			// earned is the one enlarged.
 			if (Profile.Highscores.ContainsKey(levelId) && Profile.Highscores[levelId] >= targets[i])
 			{
-				span.spriteName = "Star";
-				span.color = Color.white;
-				gold = span;
+				star.spriteName = "Star";
+				star.color = Color.white;
+				gold = star;
 			}
 			else
 			{
-				span.spriteName = "StarInactive";
-				span.color = new Color(1, 1, 1, 0.7058824f);
+				star.spriteName = "StarInactive";
+				star.color = new Color(1, 1, 1, 0.7058824f);
 			}
 
-			span.transform.localScale = size * Vector3.one;
+			star.transform.localScale = size * Vector3.one;
 		}
 
 		if (gold != null && animate)

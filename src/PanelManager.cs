@@ -111,12 +111,11 @@ public  class PanelManager : Engine
 
 		foreach (var p in panels)
 		{
-			var p1 = p;
-			p1.gameObject.SetActive(true);
-			p1.Show(immediately ? 0 : p1.DefaultTimeout);
+			p.gameObject.SetActive(true);
+			p.Show(immediately ? 0 : p.DefaultTimeout);
 
 			// Re-applying the label text refreshes the localized strings each time a panel opens.
-			p1.GetComponentsInChildren<UILabel>().ToList().ForEach(i => i.SetLocalizedText(i.text));
+			p.GetComponentsInChildren<UILabel>().ToList().ForEach(i => i.SetLocalizedText(i.text));
 		}
 
 		switch (panel)
@@ -145,17 +144,16 @@ public  class PanelManager : Engine
 	{
 		foreach (var p in panels.Where(i => i.Displayed))
 		{
-			var p1 = p;
-			p.Hide(immediately ? 0 : p1.DefaultTimeout);
+			p.Hide(immediately ? 0 : p.DefaultTimeout);
 			// After the hide tween, the panel is deactivated only if nothing has shown it again in
 			// the meantime.
 			TaskScheduler.CreateTask(() =>
 				{
-					if (!p1.Displayed)
+					if (!p.Displayed)
 					{
-						p1.gameObject.SetActive(false);
+						p.gameObject.SetActive(false);
 					}
-				}, immediately ? 0 : p1.DefaultTimeout);
+				}, immediately ? 0 : p.DefaultTimeout);
 		}
 	}
 

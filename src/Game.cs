@@ -220,7 +220,7 @@ public class Game : Engine {
             Profile.Save();
         }
 
-        PanelManager.SwithDarkness(true, 0.9f);
+        PanelManager.SwitchDarkness(true, 0.9f);
         InterfaceManager.RefreshLevelPanel();
 
         TaskScheduler.CreateTask(() =>
@@ -412,7 +412,7 @@ public class Game : Engine {
     }
 
 	private void TouchMade(Vector3 position) {
-		var hit = RaycastHelper.GetHitedTransform(position);
+		var hit = RaycastHelper.GetHitTransform(position);
 
         // When the raycast misses a bubble, the nearest bubble near the touch is used instead.
         if ((hit == null || hit.GetComponent<Bubble>() == null) && !CrookedFingerFix(ref hit)) {

@@ -306,7 +306,7 @@ public class InterfaceManager : Engine
 		// The running state returns 0.2 s after the resume, so the tap that closed the pause menu
 		// is not taken as a move.
 		TaskScheduler.CreateTask(() => { Game.State = GameState.Running; }, 0.2f);
-		PanelManager.SwithDarkness(false, 0.9f);
+		PanelManager.SwitchDarkness(false, 0.9f);
 	}
 
 	public void ShowSettings()

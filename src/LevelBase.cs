@@ -52,7 +52,7 @@ public abstract class LevelBase : Engine
             TweenPosition.Begin(gameObject, DefaultDelay, value ? Vector3.zero : HiddenLevelPosition);
             // Darkness is turned on when the level hides and off when it shows, after the slide
             // has had DefaultDelay.
-            Engine.TaskScheduler.CreateTask(() => Engine.PanelManager.SwithDarkness(!value, 0.9f), DefaultDelay);
+            Engine.TaskScheduler.CreateTask(() => Engine.PanelManager.SwitchDarkness(!value, 0.9f), DefaultDelay);
             ActivateExtension(value);
         }
     }

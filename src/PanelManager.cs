@@ -22,7 +22,7 @@ public  class PanelManager : Engine
 
 	public void Start()
 	{
-		SwithDarkness(true, 0.9f);
+		SwitchDarkness(true, 0.9f);
 	}
 
 	public void Update()
@@ -62,23 +62,23 @@ public  class PanelManager : Engine
 		switch (panel)
 		{
 			case IngamePanel.Splash:
-				SwithDarkness(true, 0.9f);
+				SwitchDarkness(true, 0.9f);
 				panels.Add(SplashPanel);
 				break;
 
 			case IngamePanel.Start:
-				SwithDarkness(true, 0.9f);
+				SwitchDarkness(true, 0.9f);
 				panels.Add(StartPanel);
 				break;
 
 			case IngamePanel.Settings:
-				SwithDarkness(true, 0.9f);
+				SwitchDarkness(true, 0.9f);
 				panels.Add(SettingsPanel);
 				panels.Add(CreditsPanel);
 				break;
 
 			case IngamePanel.Levels:
-				SwithDarkness(true, 0.9f);
+				SwitchDarkness(true, 0.9f);
 				panels.Add(LevelPanel);
 				break;
 
@@ -87,17 +87,17 @@ public  class PanelManager : Engine
 				break;
 
 			case IngamePanel.Pause:
-				SwithDarkness(true, 0.9f);
+				SwitchDarkness(true, 0.9f);
 				panels.Add(PausePanel);
 				break;
 
 			case IngamePanel.Score:
-				SwithDarkness(true, 0.9f);
+				SwitchDarkness(true, 0.9f);
 				panels.Add(ScorePanel);
 				break;
 
 			case IngamePanel.Confirm:
-				SwithDarkness(true, 0.9f);
+				SwitchDarkness(true, 0.9f);
 				panels.Add(ConfirmPanel);
 				break;
 
@@ -213,7 +213,7 @@ public  class PanelManager : Engine
 		}
 	}
 
-	public void SwithDarkness(bool darkness, float value = 0.9f)
+	public void SwitchDarkness(bool darkness, float value = 0.9f)
 	{
 		TweenAlpha.Begin(Darkness, 0.2f, darkness ? value : 0f);
 	}

@@ -32,7 +32,7 @@ public class WaterSimulator : MonoBehaviour
             submerged = Math.Min(submerged, 2 * bubbleRadius);
             var waterDensity = WaterDensity;
             const float gravitation = 9.8f;
-            var volume = CalcSpehereSegmentVolume(bubbleRadius, submerged);
+            var volume = CalcSphereSegmentVolume(bubbleRadius, submerged);
             var archimedForce = waterDensity * gravitation * volume;
 
             // Buoyancy is density × 9.8 × displaced volume, applied as a continuous force on each
@@ -46,7 +46,7 @@ public class WaterSimulator : MonoBehaviour
         SetWaterLevel(addedWater / 8);
     }
 
-    static float CalcSpehereSegmentVolume(float r, float h)
+    static float CalcSphereSegmentVolume(float r, float h)
     {
         // Spherical cap volume πh²(3r − h)/3. With r = 1 and h = 1 this is about 2.09; h = 2r
         // gives the whole sphere.

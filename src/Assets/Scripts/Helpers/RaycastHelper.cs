@@ -7,7 +7,7 @@ namespace Assets.Scripts.Helpers
         /// <summary>
         /// The transform under a screen point, or null.
         /// </summary>
-        public static Transform GetHitedTransform(Vector3 screenPoint)
+        public static Transform GetHitTransform(Vector3 screenPoint)
         {
             RaycastHit hit;
             return Physics.Raycast(CameraHelper.Current.ScreenPointToRay(screenPoint), out hit) ? hit.transform : null;

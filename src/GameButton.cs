@@ -17,13 +17,13 @@ public class GameButton : MonoBehaviour
 
 	public void Start()
 	{
-		var x = transform.parent;
+		var parent = transform.parent;
 		// Walks up to 100 ancestors to find the owning panel; presses are ignored while that panel
 		// is hidden.
 		for (var i = 0; _panel == null && i < 100; i++)
 		{
-			_panel = x.GetComponent<TweenPanel>();
-			x = x.parent;
+			_panel = parent.GetComponent<TweenPanel>();
+			parent = parent.parent;
 		}
 
 		Contract.Assert(_panel != null);

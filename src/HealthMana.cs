@@ -27,10 +27,10 @@ public class HealthMana : Default
 
 	    // Drains 1/8 per physics step. Full mana (64) runs out after 512 steps and full health
 	    // (128) after 1024, so mana ends first.
-	    const float addTime = 1f/8;
+	    const float drain = 1f/8;
 
-	    Health -= addTime;
-		Mana -= addTime;
+	    Health -= drain;
+		Mana -= drain;
 		if (Health < 0 || Mana < 0) Finder.FindObjectOfType<Timer>().ForceTimeLeftEvent();
 		// The floor of 0.1 keeps the bars visible. Because the next step takes the value below
 		// zero again, the forced timeout fires on every step after that while active.

@@ -30,7 +30,7 @@ public class Jaws : Default
     {
         // 0 at the start and 1 at timeout. For example, 15 s left of 60 gives 0.75 of the way
         // closed. The value goes above 1 once the time left is negative.
-        var rate = 1 - TimeLeftInPercents;
+        var rate = 1 - TimeLeftFraction;
 
         if (rate > 1.2f)
         {
@@ -62,8 +62,5 @@ public class Jaws : Default
         set { LeftPart.SetActive(value); RightPart.SetActive(value); }
     }
 
-    /// <summary>
-    /// Returns a fraction, not a percent: 30 of 60 gives 0.5.
-    /// </summary>
-    static float TimeLeftInPercents { get { return Engine.Timer.TimeLeft / Engine.Game.Timeout; } }
+    static float TimeLeftFraction { get { return Engine.Timer.TimeLeft / Engine.Game.Timeout; } }
 }

@@ -12,25 +12,25 @@ public class Magneto : Default
         if (!activate) return;
 
         // Removes earlier magnets so repeated activation does not stack them.
-        foreach (var bubble in GetComponentsInChildren<BubbleMagneto>())
-            Destroy(bubble.gameObject);
+        foreach (var magnet in GetComponentsInChildren<BubbleMagneto>())
+            Destroy(magnet.gameObject);
             
-        var rubyRight = PrefabsHelper.InstantiateBubble(BubbleType.Strawberry, BubbleAbility.Magneto);
-        var sapphireLeft = PrefabsHelper.InstantiateBubble(BubbleType.Blueberry, BubbleAbility.Magneto);
+        var ruby = PrefabsHelper.InstantiateBubble(BubbleType.Strawberry, BubbleAbility.Magneto);
+        var sapphire = PrefabsHelper.InstantiateBubble(BubbleType.Blueberry, BubbleAbility.Magneto);
 
-        rubyRight.transform.parent = sapphireLeft.transform.parent = transform;
-        rubyRight.transform.localPosition = new Vector2(2, 8);
-        sapphireLeft.transform.localPosition = new Vector2(6, 4);
-        rubyRight.transform.localScale = sapphireLeft.transform.localScale = 2 * Vector3.one;
+        ruby.transform.parent = sapphire.transform.parent = transform;
+        ruby.transform.localPosition = new Vector2(2, 8);
+        sapphire.transform.localPosition = new Vector2(6, 4);
+        ruby.transform.localScale = sapphire.transform.localScale = 2 * Vector3.one;
         // Position is frozen so the magnets stay fixed, while rotation stays free.
-        rubyRight.rigidbody.constraints = sapphireLeft.rigidbody.constraints = RigidbodyConstraints.FreezePosition;
+        ruby.rigidbody.constraints = sapphire.rigidbody.constraints = RigidbodyConstraints.FreezePosition;
 
         // The ability is overwritten after spawning with Magneto, turning one magnet into Ruby and
         // the other into Sapphire.
-        rubyRight.GetComponent<Bubble>().Ability = BubbleAbility.Ruby;
-        sapphireLeft.GetComponent<Bubble>().Ability = BubbleAbility.Sapphire;
+        ruby.GetComponent<Bubble>().Ability = BubbleAbility.Ruby;
+        sapphire.GetComponent<Bubble>().Ability = BubbleAbility.Sapphire;
 
-		foreach (var item in new[] { rubyRight, sapphireLeft })
+		foreach (var item in new[] { ruby, sapphire })
         {
             var light = item.GetComponentInChildren<Light>();
             // The Halo component is looked up by its type name string.

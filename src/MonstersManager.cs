@@ -62,19 +62,19 @@ public class MonstersManager : Engine
         if (vertical) { panels.Add(Panels[2]); panels.Add(Panels[3]); }
 
         var panel = panels[random.Next(0, panels.Count)];
-        var monstersRange = random.Next(1, 4);
+        var monstersCount = random.Next(1, 4);
 	    var message = string.Empty;
-		var messupRanges = new[] { -180, -80, 80, 180 };
+		var offsets = new[] { -180, -80, 80, 180 };
 		// One of four offsets along the panel's edge.
-		var messup = messupRanges[random.Next(messupRanges.Length)];
+		var offset = offsets[random.Next(offsets.Length)];
 		// Places the label 42 units in from the panel's edge. Left panels move it right, Right
 		// panels move it left, Top panels move it down, and any other panel moves it up.
-		Vector2 position = panel.PanelTweenPosition == PanelTweenPosition.Left ? new Vector2(42f, messup) :
-			panel.PanelTweenPosition == PanelTweenPosition.Right ? new Vector2(-42f, messup) :
-				panel.PanelTweenPosition == PanelTweenPosition.Top ? new Vector2(messup, -42f) :
-					new Vector2(messup, 42f);
+		Vector2 position = panel.PanelTweenPosition == PanelTweenPosition.Left ? new Vector2(42f, offset) :
+			panel.PanelTweenPosition == PanelTweenPosition.Right ? new Vector2(-42f, offset) :
+				panel.PanelTweenPosition == PanelTweenPosition.Top ? new Vector2(offset, -42f) :
+					new Vector2(offset, 42f);
 
-        for (var i = 0; i < monstersRange; i++)
+        for (var i = 0; i < monstersCount; i++)
 			message += chars[random.Next(chars.Count)];
 
 		var label = panel.GetComponentInChildren<UILabel>();

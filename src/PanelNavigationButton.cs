@@ -9,9 +9,9 @@ public class PanelNavigationButton : MonoBehaviour
 
 	public void Start()
 	{
-		var cb = gameObject.AddComponent<GameButton>();
+		var button = gameObject.AddComponent<GameButton>();
 		// The panel is looked up on every press, so a PanelManager must exist in the scene at
 		// click time.
-		cb.MouseUp += () => Finder.FindObjectOfType<PanelManager>().ShowPanel(IngamePanel);
+		button.MouseUp += () => Finder.FindObjectOfType<PanelManager>().ShowPanel(IngamePanel);
 	}
 }

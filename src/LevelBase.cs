@@ -34,7 +34,7 @@ public abstract class LevelBase : Engine
 
     public void Start()
     {
-        var tip = string.Format(string.Format("Incorret level params: {0}", Id));
+        var tip = string.Format("Incorret level params: {0}", Id);
 
         // All three arrays must have the same non-zero length.
         Contract.Assert(Bubbles.Length > 0, tip);

@@ -19,7 +19,7 @@ public class LightSwitch : Engine
     public void FixedUpdate()
     {
         // _timer starts at 0, so the first physics step switches colour at once.
-        if (Time.time - _timer > _randomDelay || Math.Abs(_timer) < 0.001f)
+        if (Time.time - _timer > _randomDelay || Math.Abs(_timer) < Settings.Epsilon)
         {
             Switch();
             _timer = Time.time; 

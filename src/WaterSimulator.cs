@@ -30,10 +30,9 @@ public class WaterSimulator : MonoBehaviour
 
             // Capped at the full diameter when the bubble is completely under water.
             submerged = Math.Min(submerged, 2 * bubbleRadius);
-            var waterDensity = WaterDensity;
             const float gravitation = 9.8f;
             var volume = CalcSphereSegmentVolume(bubbleRadius, submerged);
-            var archimedForce = waterDensity * gravitation * volume;
+            var archimedForce = WaterDensity * gravitation * volume;
 
             // Buoyancy is density × 9.8 × displaced volume, applied as a continuous force on each
             // call.

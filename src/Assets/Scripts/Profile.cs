@@ -61,7 +61,7 @@ namespace Assets.Scripts
         {
             Debug.Log(string.Format("Reading: {0}.", ProfileKey));
             var profileString = PlayerPrefs.GetString(ProfileKey);
-            var parameters = profileString.Split(System.Convert.ToChar(";"));
+            var parameters = profileString.Split(';');
             Contract.Assert(parameters.Length >= 5, string.Empty);
 
             Progress = int.Parse(parameters[0]);
@@ -76,7 +76,7 @@ namespace Assets.Scripts
             // Read Highscores
             for (var i = 6; i < parameters.Length; i++)
             {
-                var scoreStrings = parameters[i].Split(System.Convert.ToChar(":"));
+                var scoreStrings = parameters[i].Split(':');
                 var levelId = (LevelId) Enum.Parse(typeof (LevelId), scoreStrings[0]);
                 var score = int.Parse(scoreStrings[1]);
                 // A repeated level keeps its last score; levels absent from the string keep their

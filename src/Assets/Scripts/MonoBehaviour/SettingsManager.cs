@@ -43,12 +43,12 @@ namespace Assets.Scripts.MonoBehaviour
             // Single throws unless exactly one child sprite is named "Icon". A muted channel dims
             // its icon to alpha 40.
             VolumeEffectsButton.GetComponentsInChildren<UISprite>().Single(i => i.name == "Icon").color =
-                (int)Profile.VolumeEffects == 0 ? ColorHelper.GetColor(255, 255, 255, 40) : ColorHelper.GetColor(255, 255, 255, 255);
+                Profile.VolumeEffects == Volume.Volume0 ? ColorHelper.GetColor(255, 255, 255, 40) : ColorHelper.GetColor(255, 255, 255, 255);
 
             VolumeMusicButton.GetComponentInChildren<UILabel>()
                 .SetLocalizedText("%music%" + Environment.NewLine + (25 * (int)Profile.VolumeMusic) + "%");
             VolumeMusicButton.GetComponentsInChildren<UISprite>().Single(i => i.name == "Icon").color =
-                (int)Profile.VolumeMusic == 0 ? ColorHelper.GetColor(255, 255, 255, 40) : ColorHelper.GetColor(255, 255, 255, 255);
+                Profile.VolumeMusic == Volume.Volume0 ? ColorHelper.GetColor(255, 255, 255, 40) : ColorHelper.GetColor(255, 255, 255, 255);
 
             // Builds the label from the lower-cased enum name, for example "%low%", a newline,
             // then "%physx%".
@@ -73,9 +73,8 @@ namespace Assets.Scripts.MonoBehaviour
 
         void ChangePerformance()
         {
-            // Steps up through the quality values and wraps to Low once the next value would pass
-            // 2.
-            Profile.PhysXQuality = (int)Profile.PhysXQuality + 1 > 2 ? PhysXQuality.Low : Profile.PhysXQuality + 1;
+            // Steps up through the quality values and wraps to Low after High.
+            Profile.PhysXQuality = Profile.PhysXQuality + 1 > PhysXQuality.High ? PhysXQuality.Low : Profile.PhysXQuality + 1;
             Profile.Save();
 
             SetPerformance(Profile.PhysXQuality);

@@ -1,8 +1,5 @@
 namespace AnimationOrTween
 {
-    /// <summary>
-    /// Reverse and Forward carry opposite signs, with zero as Toggle.
-    /// </summary>
     public enum Direction
     {
         Reverse = -1,

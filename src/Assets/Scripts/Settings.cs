@@ -1,8 +1,5 @@
 namespace Assets.Scripts
 {
-    /// <summary>
-    /// Fields here are mutable statics; only Epsilon is a compile-time constant.
-    /// </summary>
     public static class Settings
     {
         public const float Epsilon = 0.001f;

@@ -2,9 +2,6 @@ using Assets.Scripts.Enums;
 
 namespace Assets.Scripts.DataStructures
 {
-    /// <summary>
-    /// Mutable struct; changing a copy leaves the original instance unchanged.
-    /// </summary>
     public struct GameData
     {
         public GameState State;

@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Enums
 {
-    /// <summary>
-    /// Values are implicit, so reordering members changes their underlying numbers.
-    /// </summary>
     public enum AudioTrack
     {
         Jumper,

@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Enums
 {
-    /// <summary>
-    /// Strawberry holds zero, so it is this enum's default value.
-    /// </summary>
     public enum BubbleType
     {
         Strawberry,

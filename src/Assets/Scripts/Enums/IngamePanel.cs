@@ -1,8 +1,5 @@
 namespace Assets.Scripts.Enums
 {
-    /// <summary>
-    /// Splash is first and therefore the default; values follow declaration order.
-    /// </summary>
     public enum IngamePanel
     {
         Splash,
